@@ -127,10 +127,12 @@ public class MetalDjinnTests {
 		Assert.Equal("idle", MetalDjinn.mode);
 		Assert.Equal("md_idle", djinn.animation.lastPlayed);
 
-		Frames(2, 20);
+		Frames(1, 20);
+		float x = djinn.transform.position.x;
+		Frames(1, 20);
 		Assert.Equal("md_walk", djinn.animation.lastPlayed);
-		Assert.StartsWith("chase", MetalDjinn.mode);
-		Assert.True(djinn.transform.position.x > 0);
+		Assert.Equal("chase", MetalDjinn.mode);
+		Assert.True(djinn.transform.position.x > x && x > 0);
 
 		Frames(1, 10.5f);
 		Assert.Equal("stomp", MetalDjinn.mode);

@@ -127,7 +127,7 @@ public class MetalDjinn : MonoBehaviour {
 			if (mode != "chase") {
 				animation.CrossFade("md_walk");
 				mode = "chase";
-			} else if (mode != "chase2") {
+			} else if (mode != "chase" && mode != "chase2") {
 				animation.CrossFade("md_walk");
 				mode = "chase2";
 			}
