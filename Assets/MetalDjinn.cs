@@ -58,20 +58,18 @@ public class MetalDjinn : MonoBehaviour {
 			transform.rotation = rotationZ;
 		
 			if (mode == "chase" || mode == "stomp") {
-				float verticalSpeedOne = transform.position.y;
-			    CharacterController charControllerOne = (CharacterController)GetComponent(typeof(CharacterController));
-			    charControllerOne.SimpleMove (transform.forward * enemySpeed * Time.deltaTime);
+				float height = transform.position.y;
+			    charController.SimpleMove (transform.forward * enemySpeed * Time.deltaTime);
 				Vector3 positionOne = transform.position;
-				positionOne.y = verticalSpeedOne;
+				positionOne.y = height;
 				transform.position = positionOne;
 		    }
 			
 			if (mode == "return") {
-				float verticalSpeedTwo = transform.position.y;
-			    CharacterController charControllerTwo = (CharacterController)GetComponent(typeof(CharacterController));
-			    charControllerTwo.SimpleMove (transform.forward * enemySpeed * Time.deltaTime);
+				float height = transform.position.y;
+			    charController.SimpleMove (transform.forward * enemySpeed * Time.deltaTime);
 				Vector3 positionTwo = transform.position;
-				positionTwo.y = verticalSpeedTwo;
+				positionTwo.y = height;
 				transform.position = positionTwo;
 		    }
 			

@@ -43,9 +43,7 @@ namespace UnityEngine {
 			return component;
 		}
 
-		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-
-		public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
+		public T GetComponent<T>() where T : Component => (T)components.Find(typeof(T).IsInstanceOfType);
 
 		public static GameObject FindWithTag(string tag) => scene.Find(found => found.tag == tag);
 
@@ -66,8 +64,6 @@ namespace UnityEngine {
 		public Animation animation => GetComponent<Animation>();
 
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 	}
 
 	public class Behaviour : Component {}
