@@ -50,12 +50,10 @@ public class MetalDjinn : MonoBehaviour {
 		{
 			Quaternion monsTarget = Quaternion.LookRotation(target.position - transform.position,Vector3.up);
 			transform.rotation = Quaternion.Slerp(transform.rotation, monsTarget, Time.deltaTime);
-			Quaternion rotationX = transform.rotation;
-			rotationX.x = 0;
-			transform.rotation = rotationX;
-			Quaternion rotationZ = transform.rotation;
-			rotationZ.z = 0;
-			transform.rotation = rotationZ;
+			Quaternion rotation = transform.rotation;
+			rotation.x = 0;
+			rotation.z = 0;
+			transform.rotation = rotation;
 		
 			if (mode == "chase" || mode == "stomp") {
 				float height = transform.position.y;
