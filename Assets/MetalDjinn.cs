@@ -48,8 +48,8 @@ public class MetalDjinn : MonoBehaviour {
 	
 		if(target && CanAttackTarget()) 
 		{
-			Quaternion monsTarget = Quaternion.LookRotation(target.position - transform.position,Vector3.up);
-			transform.rotation = Quaternion.Slerp(transform.rotation, monsTarget, Time.deltaTime);
+			Quaternion targetRotation = Quaternion.LookRotation(target.position - transform.position,Vector3.up);
+			transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime);
 			Quaternion rotation = transform.rotation;
 			rotation.x = 0;
 			rotation.z = 0;
